@@ -259,8 +259,6 @@ public class WeaponManager : Photon.MonoBehaviour
             Vector3 rotation = Camera.main.transform.rotation.eulerAngles;
             RPGShoot(rpg_point.position, rotation, PhotonNetwork.player.NickName);
             photonView.RPC("RPGShoot", PhotonTargets.Others, rpg_point.position, rotation, PhotonNetwork.player.NickName);
-
-            weapons[current_weapon].AMMO_IN_CLIP--;
         }
 
         weapons[current_weapon].AMMO_IN_CLIP--;
