@@ -1,5 +1,5 @@
-// Stand-in for Photon PUN classic: there is no game server here, so it behaves as PUN's offline mode.
-// Every view is the own player's unless the host says otherwise; RPCs to All run here at once, to Others not here.
+// Stand-in for Photon PUN classic in offline mode, as there is no game server here: every view is the own
+// player's unless the host says otherwise; RPCs to All run here at once, to Others not here.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -27,7 +27,7 @@ public class PhotonView : Component
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         if (target != PhotonTargets.All) return;
-        foreach (UnityEngine.MonoBehaviour behaviour in gameObject.components.OfType<UnityEngine.MonoBehaviour>().ToList())
+        foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>())
             if (behaviour.Method(methodName)?.IsDefined(typeof(PunRPC), false) == true) behaviour.Call(methodName, parameters);
     }
 }
@@ -48,5 +48,5 @@ public static class PhotonNetwork
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group) => (GameObject)Object.Instantiate(Resources.Load(prefabName), position, rotation);
     public static void Destroy(GameObject targetGo) => Object.Destroy(targetGo);
     public static void LeaveRoom() => inRoom = false;
-    public static void Disconnect() { foreach (UnityEngine.MonoBehaviour behaviour in Engine.Behaviours()) behaviour.Call("OnDisconnectedFromPhoton"); }
+    public static void Disconnect() { foreach (MonoBehaviour behaviour in Engine.Behaviours()) behaviour.Call("OnDisconnectedFromPhoton"); }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: game objects, components, the frame loop, coroutines and the engine types the scripts call.
-// The host (the example or a test) builds scenes in code and drives frames with Engine.Step.
+// Stand-in for the Unity engine: objects, components, the frame loop (Engine.Step), coroutines and the types the scripts call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,10 +9,8 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        class Routine { public MonoBehaviour owner; public IEnumerator body; public float until; }
-
         public static List<GameObject> objects = new List<GameObject>();
-        static List<Routine> routines = new List<Routine>();
+        static List<(MonoBehaviour owner, IEnumerator body)> routines = new List<(MonoBehaviour, IEnumerator)>();
 
         public static void Clear() { objects.Clear(); routines.Clear(); }
 
@@ -26,13 +23,7 @@ namespace UnityEngine
             behaviour.Call("OnEnable");
         }
 
-        internal static void Start(MonoBehaviour owner, IEnumerator body) { Routine routine = new Routine { owner = owner, body = body }; routines.Add(routine); Advance(routine); }
-
-        static void Advance(Routine routine)
-        {
-            if (routine.body.MoveNext()) routine.until = Time.fixedTime + ((routine.body.Current as WaitForSeconds)?.seconds ?? 0);
-            else routines.Remove(routine);
-        }
+        internal static void Start(MonoBehaviour owner, IEnumerator body) { if (body.MoveNext()) routines.Add((owner, body)); }
 
         public static void Step(float delta_time)
         {
@@ -41,7 +32,8 @@ namespace UnityEngine
             IEnumerable<MonoBehaviour> live = Behaviours();
             foreach (MonoBehaviour behaviour in live) if (!behaviour.started) { behaviour.started = true; behaviour.Call("Start"); }
             foreach (MonoBehaviour behaviour in live) if (behaviour.enabled && behaviour.gameObject.activeInHierarchy) behaviour.Call("Update");
-            foreach (Routine routine in routines.ToList()) if (routine.owner.gameObject.activeInHierarchy && Time.fixedTime >= routine.until) Advance(routine);
+            foreach (var routine in routines.ToList())
+                if (routine.owner.gameObject.activeInHierarchy && !(routine.body.Current is WaitForSeconds wait && wait.until > Time.fixedTime) && !routine.body.MoveNext()) routines.Remove(routine);
             Time.frameCount++;
         }
     }
@@ -49,7 +41,7 @@ namespace UnityEngine
     public class Object
     {
         public string name;
-        public static Object Instantiate(Object original) => Instantiate(original, Vector3.zero, Quaternion.identity);
+        public static Object Instantiate(Object original) => Instantiate(original, new Vector3(), Quaternion.identity);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject clone = ((GameObject)original).factory();
@@ -106,7 +98,7 @@ namespace UnityEngine
         public void StartCoroutine(string methodName, object value) => StartCoroutine((IEnumerator)Call(methodName, value));
     }
 
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public class Transform : Component
     {
@@ -119,14 +111,13 @@ namespace UnityEngine
         public Vector3 localEulerAngles { set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public bool IsChildOf(Transform other) => this == other || parent != null && parent.IsChildOf(other);
-        public Transform Find(string name) => Engine.objects.Select(o => o.transform).FirstOrDefault(t => t.parent == this && t.gameObject.name == name);
-        public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.Self ? rotation * translation : translation;
+        public void Translate(Vector3 translation, Space relativeTo) => position += rotation * translation;
         public void RotateAround(Vector3 point, Vector3 axis, float angle) { Quaternion turn = Quaternion.AngleAxis(angle, axis); position = point + turn * (position - point); rotation = turn * rotation; }
     }
 
     public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
-    public class WaitForSeconds { public float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    public class WaitForSeconds { internal float until; public WaitForSeconds(float seconds) { until = Time.fixedTime + seconds; } }
 
     public static class Time { public static float deltaTime, fixedTime; public static int frameCount; }
 
@@ -143,7 +134,7 @@ namespace UnityEngine
     {
         static Dictionary<string, string> values = new Dictionary<string, string>();
         public static void SetString(string key, string value) => values[key] = value;
-        public static string GetString(string key) => values.TryGetValue(key, out string value) ? value : "";
+        public static string GetString(string key) => values.GetValueOrDefault(key, "");
     }
 
     public static class Resources
@@ -164,7 +155,7 @@ namespace UnityEngine
     {
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
+        public bool GetBool(string name) => bools.GetValueOrDefault(name);
     }
 
     public class AudioClip : Object { }
