@@ -88,7 +88,10 @@ public class GameTests
         Hold("Fire");
         Hold("Reload");
         Assert.True(Animator("reload"));
+        own.AddWeapon(1);
         Run(1.5f);
+        Assert.Equal("6/12", Bullets);
+        Hold("NextWeapon");
         Assert.Equal("12/35", Bullets);
         Gun.AMMO_IN_CLIP = 1;
         Gun.HAS_AMMO = 5;

@@ -302,18 +302,19 @@ public class WeaponManager : Photon.MonoBehaviour
     }
     IEnumerator Delayed_ReloadFinish(float time)
     {
+        Weapon weapon = weapons[current_weapon];
         yield return new WaitForSeconds(time);
-        int TEMP_need_ammo = weapons[current_weapon].CLIP_SIZE - weapons[current_weapon].AMMO_IN_CLIP;
+        int TEMP_need_ammo = weapon.CLIP_SIZE - weapon.AMMO_IN_CLIP;
 
-        if (weapons[current_weapon].HAS_AMMO >= TEMP_need_ammo)
+        if (weapon.HAS_AMMO >= TEMP_need_ammo)
         {
-            weapons[current_weapon].HAS_AMMO -= TEMP_need_ammo;
-            weapons[current_weapon].AMMO_IN_CLIP = weapons[current_weapon].CLIP_SIZE;
+            weapon.HAS_AMMO -= TEMP_need_ammo;
+            weapon.AMMO_IN_CLIP = weapon.CLIP_SIZE;
         }
         else
         {
-            weapons[current_weapon].AMMO_IN_CLIP = weapons[current_weapon].HAS_AMMO;
-            weapons[current_weapon].HAS_AMMO = 0;
+            weapon.AMMO_IN_CLIP = weapon.HAS_AMMO;
+            weapon.HAS_AMMO = 0;
         }
         UpdateBulletText();
         yield return new WaitForSeconds(0.1f);
