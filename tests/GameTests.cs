@@ -129,6 +129,11 @@ public class GameTests
         Hold("Fire");
         Assert.Equal(0, own.current_weapon);
         Assert.False(own.has_weapons[1]);
+        Gun.AMMO_IN_CLIP = 1;
+        Gun.HAS_AMMO = 0;
+        Hold("Fire", 0.5f);
+        Assert.Equal("0/0", Bullets);
+        Assert.True(own.has_weapons[0]);
     }
 
     [Fact]

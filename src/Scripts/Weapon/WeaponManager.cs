@@ -270,7 +270,7 @@ public class WeaponManager : Photon.MonoBehaviour
         StartCoroutine("Delayed_AttackFinish", weapons[current_weapon].ATTACK_RATE - 0.05f);
         UpdateBulletText();
 
-        if (weapons[current_weapon].HAS_AMMO == 0 && weapons[current_weapon].AMMO_IN_CLIP == 0)
+        if (current_weapon != 0 && weapons[current_weapon].HAS_AMMO == 0 && weapons[current_weapon].AMMO_IN_CLIP == 0)
         {
             has_weapons[current_weapon] = false;
             ChangeWeapon(0);
