@@ -304,11 +304,11 @@ public class WeaponManager : Photon.MonoBehaviour
     {
         Weapon weapon = weapons[current_weapon];
         yield return new WaitForSeconds(time);
-        int TEMP_need_ammo = weapon.CLIP_SIZE - weapon.AMMO_IN_CLIP;
+        int need_ammo = weapon.CLIP_SIZE - weapon.AMMO_IN_CLIP;
 
-        if (weapon.HAS_AMMO >= TEMP_need_ammo)
+        if (weapon.HAS_AMMO >= need_ammo)
         {
-            weapon.HAS_AMMO -= TEMP_need_ammo;
+            weapon.HAS_AMMO -= need_ammo;
             weapon.AMMO_IN_CLIP = weapon.CLIP_SIZE;
         }
         else
@@ -379,23 +379,23 @@ public class WeaponManager : Photon.MonoBehaviour
     {
         int right_weapon = -1;
 
-        int serch_weapon = weapon;
+        int search_weapon = weapon;
 
         while (right_weapon == -1)
         {
-            if (has_weapons[serch_weapon])
+            if (has_weapons[search_weapon])
             {
-                right_weapon = serch_weapon;
+                right_weapon = search_weapon;
                 continue;
             }
 
-            serch_weapon++;
-            if (serch_weapon == has_weapons.Length)
-                serch_weapon = 0;
+            search_weapon++;
+            if (search_weapon == has_weapons.Length)
+                search_weapon = 0;
 
-            if (has_weapons[serch_weapon])
+            if (has_weapons[search_weapon])
             {
-                right_weapon = serch_weapon;
+                right_weapon = search_weapon;
                 continue;
             }
         }
