@@ -30,7 +30,7 @@ public class GameManager : MonoBehaviour {
     IEnumerator SpawnPlayer(float respawnTime)
     {
         yield return new WaitForSeconds(respawnTime);
-        Object player_canvas = Instantiate(Resources.Load("PlayerCanvas"));
+        Instantiate(Resources.Load("PlayerCanvas"));
         int random_point = Random.Range(0, spawn_points.Length);
         player = PhotonNetwork.Instantiate("MyPlayer", spawn_points[random_point].position, spawn_points[random_point].rotation, 0);
         scene_camera.SetActive(false);

@@ -26,9 +26,7 @@ public class FpsDisplay : MonoBehaviour {
         {
             float ms = deltaTime * 1000.0f;
             float fps = 1.0f / deltaTime;
-            string text1 = string.Format("{0:0.0} ms ({1:0.} fps)", ms, fps);
-
-            text.text = text1;
+            text.text = string.Format("{0:0.0} ms ({1:0.} fps)", ms, fps);
 
             timer = 0;
         }
